@@ -1,0 +1,17 @@
+using Norrano.Processor.Intel;
+using Norrano.FwUpdMgr;
+using Norrano.IntelME.Informations;
+using Norrano.IntelME.HotFix;
+
+namespace Norrano.IntelME
+{
+    /// <summary>
+    /// Selects the Consumer or Corporate package. Unknown makes conversions return null.
+    /// </summary>
+    public enum METypes
+    {
+        Unknown = 0,
+        Consumer,
+        Corporate
+    }
+}

@@ -1,0 +1,17 @@
+using Norrano.Processor.Intel;
+
+// for fw image file
+using Norrano.Utility;
+
+namespace Norrano.IntelME.Preferences
+{
+    /// <summary>
+    /// Outcome of the support check for the current platform.
+    /// </summary>
+    public enum MEUpdateSupportTypes
+    {
+        NoNeedToUpdate,
+        Support,
+        NotSupport
+    }
+}
