@@ -1,6 +1,4 @@
 using Norrano.Processor.Intel;
-using Norrano.FwUpdMgr;
-using Norrano.IntelME.Informations;
 using Norrano.IntelME.HotFix;
 
 namespace Norrano.IntelME

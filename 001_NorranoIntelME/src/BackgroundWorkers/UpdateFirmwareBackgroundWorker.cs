@@ -8,8 +8,6 @@ using System.Threading;
 // handling fwupdmgr.dll method
 using System.Security;
 
-using Norrano.FwUpdMgr;
-using Norrano.Utility;
 
 using Norrano.IntelME.HotFix;
 namespace Norrano.IntelME.BackgroundWorkers

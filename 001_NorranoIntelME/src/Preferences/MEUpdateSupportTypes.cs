@@ -1,8 +1,5 @@
 using Norrano.Processor.Intel;
 
-// for fw image file
-using Norrano.Utility;
-
 namespace Norrano.IntelME.Preferences
 {
     /// <summary>
