@@ -25,7 +25,6 @@ using Norrano.SkinColor;
 using Norrano.SystemManagement;
 using Norrano.Xml;
 using FendeDor.CustomUserControls;
-using FendeDor.MultiLanguage;
 using FendeDor.Themes;
 using FendeDor.Utilities;
 using FendeDor.Utilities.CommandArguments;
@@ -57,7 +56,7 @@ namespace FendeDor
             this.HasLoaded = false;
             this.AccentColor = GuiAccentColors.Blue;
             this.AppTheme = AppThemeTypes.Light;
-            this.MEUpdateSelection = MEUpdateSelections.DoNothing;
+            this.MEUpdateSelection = MEUpdateSelections.None;
             this.m_cultureManager = null;
             this.m_themeManager = null;
             this.m_meCodeVersions = new List<MECodeVersion>();
@@ -148,11 +147,11 @@ namespace FendeDor
                     {
                         ShowMessageTypes msgType = ShowMessageTypes.None;
 
-                        MEUpdateSelections newMEUpdateSelection = MEUpdateSelections.DoNothing;
+                        MEUpdateSelections newMEUpdateSelection = MEUpdateSelections.None;
                         String displayText = String.Empty;
-                        MEVersionCompareStates newDriverVersionCompareResult = MEVersionCompareStates.Unknown;
-                        MEVersionCompareStates newFirmwareVersionCompareResult = MEVersionCompareStates.Unknown;
-                        METypes currentMEType = METypes.MotherboardNonME;
+                        MEVersionCompareStates newDriverVersionCompareResult = MEVersionCompareStates.None;
+                        MEVersionCompareStates newFirmwareVersionCompareResult = MEVersionCompareStates.None;
+                        METypes currentMEType = METypes.Unknown;
                         IntelCodeNames currentProcessorCodeName = IntelCodeNames.Unknown;
 
                         try
@@ -169,21 +168,21 @@ namespace FendeDor
                             this.RetrieveProcessorCodeName(out currentProcessorCodeName);
                             if (currentProcessorCodeName != IntelCodeNames.Unknown)
                             {
-                                MEUpdateSupportTypes currentUpdateSupportType = MEUpdateSupportTypes.NotSupported;
+                                MEUpdateSupportTypes currentUpdateSupportType = MEUpdateSupportTypes.NotSupport;
                                 this.RetrieveProcessorUpdateType(out currentUpdateSupportType);
 
                                 switch (currentUpdateSupportType)
                                 {
-                                    case MEUpdateSupportTypes.Supported:
+                                    case MEUpdateSupportTypes.Support:
                                         msgType = ShowMessageTypes.None;
                                         break;
 
-                                    case MEUpdateSupportTypes.SolutionOnly:
+                                    case MEUpdateSupportTypes.NoNeedToUpdate:
                                         msgType = ShowMessageTypes.Information;
                                         displayText = Properties.Resources.InformationNotNeedUpdate;
                                         break;
 
-                                    case MEUpdateSupportTypes.NotSupported:
+                                    case MEUpdateSupportTypes.NotSupport:
                                         msgType = ShowMessageTypes.Information;
                                         displayText = Properties.Resources.WarningPlatformNotSupport;
                                         break;
@@ -194,7 +193,7 @@ namespace FendeDor
                                 msgType = ShowMessageTypes.Information;
                                 displayText = Properties.Resources.WarningPlatformNotSupport;
                             }
-                            // Any outcome other than Supported stops here; the finally block then
+                            // Any outcome other than Support stops here; the finally block then
                             // disables Apply and shows displayText as information.
                             if (msgType != ShowMessageTypes.None)
                             {
@@ -203,9 +202,9 @@ namespace FendeDor
 
                             // The overload with ref and out parameters reads the installed
                             // versions and works out the ME type; its error text is shown when the
-                            // type stays MotherboardNonME.
+                            // type stays Unknown.
                             this.RetrieveHotFixPackage(ref this.m_meCodeVersions, out currentMEType, out displayText);
-                            if (currentMEType == METypes.MotherboardNonME)
+                            if (currentMEType == METypes.Unknown)
                             {
                                 msgType = ShowMessageTypes.Error;
 
@@ -239,9 +238,9 @@ namespace FendeDor
                             // when --AutoRun was passed.
                             switch (newMEUpdateSelection)
                             {
-                                case MEUpdateSelections.InstallDriverOnly:
-                                case MEUpdateSelections.InstallDriverAndReboot:
-                                case MEUpdateSelections.InstallFirmwareAndDriver:
+                                case MEUpdateSelections.Both:
+                                case MEUpdateSelections.Driver:
+                                case MEUpdateSelections.Firmware:
                                     this.buttonSubAreaGrid.IsEnabled = false;
 
                                     DispatcherTimer dtAutoRun = new DispatcherTimer();
@@ -250,7 +249,7 @@ namespace FendeDor
                                     dtAutoRun.Start();
                                     break;
 
-                                case MEUpdateSelections.DoNothing:
+                                case MEUpdateSelections.None:
                                     this.ShowInfoMessageDialog(newMEUpdateSelection, newDriverVersionCompareResult, newFirmwareVersionCompareResult);
                                     break;
                             }
@@ -267,13 +266,13 @@ namespace FendeDor
                             switch (msgType)
                             {
                                 case ShowMessageTypes.Error:
-                                    this.MEUpdateSelection = MEUpdateSelections.DoNothing;
+                                    this.MEUpdateSelection = MEUpdateSelections.None;
                                     this.EnableApplyCancelButton(this.MEUpdateSelection);
                                     this.ShowWarningMessageDialog(displayText);
                                     break;
 
                                 case ShowMessageTypes.Information:
-                                    this.MEUpdateSelection = MEUpdateSelections.DoNothing;
+                                    this.MEUpdateSelection = MEUpdateSelections.None;
                                     this.EnableApplyCancelButton(this.MEUpdateSelection);
                                     this.ShowInfoMessageDialog(displayText);
                                     break;
@@ -302,24 +301,25 @@ namespace FendeDor
             // Environment.GetCommandLineArgs includes the executable path as the first element,
             // which is passed to the parser as it stands.
             string[] strCommands = Environment.GetCommandLineArgs();
-            MEUpdateOptions meUpdateOptions = new MEUpdateOptions();
-            if (!CommandLine.Parser.Default.ParseArguments(strCommands, meUpdateOptions))
+            ParserResult<MEUpdateOptions> parserResult = CommandLine.Parser.Default.ParseArguments<MEUpdateOptions>(strCommands);
+            if (parserResult.Tag != ParserResultType.Parsed)
             {
                 return;
             }
+            MEUpdateOptions meUpdateOptions = ((Parsed<MEUpdateOptions>)parserResult).Value;
 
-            // InstallDriverAndReboot is skipped under AutoRun. Every other selection is raised to
-            // InstallFirmwareAndDriver, so after the reboot the firmware step runs even if the
+            // Driver is skipped under AutoRun. Every other selection is raised to
+            // Firmware, so after the reboot the firmware step runs even if the
             // driver was the only item that needed an update.
             if (meUpdateOptions.AutoRun)
             {
-                if (this.MEUpdateSelection == MEUpdateSelections.InstallDriverAndReboot)
+                if (this.MEUpdateSelection == MEUpdateSelections.Driver)
                 {
                     return;
                 }
 
-                this.MEUpdateSelection = MEUpdateSelections.InstallFirmwareAndDriver;
-                this.StartUpdateMeBackgroundWorker(MEUpdateSelections.InstallFirmwareAndDriver);
+                this.MEUpdateSelection = MEUpdateSelections.Firmware;
+                this.StartUpdateMeBackgroundWorker(MEUpdateSelections.Firmware);
             }
         }
         #endregion
@@ -353,13 +353,13 @@ namespace FendeDor
         #region
 
         /// <summary>
-        /// Apply stays disabled for DoNothing and for InstallDriverAndReboot; Cancel always stays
+        /// Apply stays disabled for None and for Driver; Cancel always stays
         /// enabled here.
         /// </summary>
         private void EnableApplyCancelButton(MEUpdateSelections newMEUpdateSelection)
         {
-            if ((newMEUpdateSelection == MEUpdateSelections.InstallDriverOnly) ||
-                (newMEUpdateSelection == MEUpdateSelections.InstallFirmwareAndDriver))
+            if ((newMEUpdateSelection == MEUpdateSelections.Both) ||
+                (newMEUpdateSelection == MEUpdateSelections.Firmware))
             {
                 this.EnableApplyButton(true);
             }
@@ -381,7 +381,7 @@ namespace FendeDor
         #region
 
         /// <summary>
-        /// All three outputs start at DoNothing or Unknown, and each early return leaves them that
+        /// All three outputs start at None, and each early return leaves them that
         /// way. This happens when no versions were read, or when either version pair cannot be
         /// built.
         /// </summary>
@@ -395,9 +395,9 @@ namespace FendeDor
         {
             MEVersionPair srcMEVersionPair = null;
 
-            pNewMEUpdateSelection = MEUpdateSelections.DoNothing;
-            pNewDriverVersionCompareResult = MEVersionCompareStates.Unknown;
-            pNewFirmwareVersionCompareResult = MEVersionCompareStates.Unknown;
+            pNewMEUpdateSelection = MEUpdateSelections.None;
+            pNewDriverVersionCompareResult = MEVersionCompareStates.None;
+            pNewFirmwareVersionCompareResult = MEVersionCompareStates.None;
 
             if (sourceMECodeVersions.Count == 0)
             {
@@ -429,16 +429,16 @@ namespace FendeDor
 
         /// <summary>
         /// ME type rule: with no "MEBx Version" entry the board is taken as consumer ME, and
-        /// otherwise the type comes from that entry. MotherboardNonME is returned only when the
+        /// otherwise the type comes from that entry. Unknown is returned only when the
         /// inspection tool is missing or no versions are read.
         /// </summary>
         private void RetrieveHotFixPackage(ref List<MECodeVersion> pCurrentMECodeVersions, out METypes pCurrentMEType, out String pErrorText)
         {
             MEInfoInspection meInfoInspection = null;
             Int32 itemIndex = 0;
-            METypes newCurrentMEType = METypes.MotherboardNonME;
+            METypes newCurrentMEType = METypes.Unknown;
 
-            pCurrentMEType = METypes.MotherboardNonME;
+            pCurrentMEType = METypes.Unknown;
             pErrorText = String.Empty;
 
             meInfoInspection = MEInfoInspection.Instance;
@@ -460,7 +460,7 @@ namespace FendeDor
             itemIndex = MEInfoConverter.IndexOf("MEBx Version", pCurrentMECodeVersions);
             if (itemIndex < 0)
             {
-                pCurrentMEType = METypes.MotherboardConsumerME;
+                pCurrentMEType = METypes.Consumer;
 
                 return;
             }
@@ -479,7 +479,7 @@ namespace FendeDor
         {
             Boolean bResult = false;
             Int32 itemIndex = 0;
-            METypes meType = METypes.MotherboardNonME;
+            METypes meType = METypes.Unknown;
 
             this.currentMEVersionBox.FirmwareVersionText = "-";
             this.currentMEVersionBox.DriverVersionText = "-";
@@ -504,8 +504,8 @@ namespace FendeDor
                 }
 
                 // A known type is used directly; otherwise it is derived again from "MEBx
-                // Version", and when that entry is absent the type stays MotherboardNonME.
-                if (sourceMEType != METypes.MotherboardNonME)
+                // Version", and when that entry is absent the type stays Unknown.
+                if (sourceMEType != METypes.Unknown)
                 {
                     this.currentMEVersionBox.METype = sourceMEType;
                 }
@@ -600,19 +600,19 @@ namespace FendeDor
             this.newMEVersionBox.FirmwareVersionText = "-";
             this.newMEVersionBox.DriverVersionText = "-";
 
-            if (sourceMotherboardMEType == METypes.MotherboardNonME)
+            if (sourceMotherboardMEType == METypes.Unknown)
             {
                 return;
             }
 
             switch (sourceMotherboardMEType)
             {
-                case METypes.MotherboardConsumerME:
+                case METypes.Consumer:
                     firmwareVersion = sourceMEHotFixPlatformPackage.Consumer.BinFile.Version;
                     driverVersion = sourceMEHotFixPlatformPackage.Consumer.SetupFile.Version;
                     break;
 
-                case METypes.MotherboardCorporateME:
+                case METypes.Corporate:
                     firmwareVersion = sourceMEHotFixPlatformPackage.Corporate.BinFile.Version;
                     driverVersion = sourceMEHotFixPlatformPackage.Corporate.SetupFile.Version;
                     break;
@@ -645,7 +645,7 @@ namespace FendeDor
         #region
 
         /// <summary>
-        /// The driver update is chosen for both driver selections, and InstallFirmwareAndDriver
+        /// The driver update is chosen for Both and Driver, and Firmware
         /// starts with the firmware worker. Buttons are disabled even when no worker started, for
         /// example on an unknown ME type.
         /// </summary>
@@ -653,14 +653,14 @@ namespace FendeDor
         {
             switch (newMEUpdateSelection)
             {
-                case MEUpdateSelections.InstallDriverOnly:
-                case MEUpdateSelections.InstallDriverAndReboot:
+                case MEUpdateSelections.Both:
+                case MEUpdateSelections.Driver:
                     // The ME type is read back from the current-version box, so it must have been
                     // set by ShowCurrentMEInfo before this point.
                     this.StartUpdateDriverBackgroundWorker(this.currentMEVersionBox.METype, this.m_meHotFixPlatformPackage);
                     break;
 
-                case MEUpdateSelections.InstallFirmwareAndDriver:
+                case MEUpdateSelections.Firmware:
                     this.StartUpdateFiormwareBackgroundWorker(this.currentMEVersionBox.METype, this.m_meHotFixPlatformPackage);
                     break;
             }
@@ -692,13 +692,13 @@ namespace FendeDor
 
             switch (currentMEType)
             {
-                case METypes.MotherboardConsumerME:
+                case METypes.Consumer:
                     // A clone of the package's setup file entry is handed to the worker, so it
                     // does not share the instance held in m_meHotFixPlatformPackage.
                     hotFixFileInfo = sourceMEHotFixPlatformPackage.Consumer.SetupFile.Clone() as MEHotFixFileInfo;
                     break;
 
-                case METypes.MotherboardCorporateME:
+                case METypes.Corporate:
                     hotFixFileInfo = sourceMEHotFixPlatformPackage.Corporate.SetupFile.Clone() as MEHotFixFileInfo;
                     break;
 
@@ -764,11 +764,11 @@ namespace FendeDor
 
             switch (currentMEType)
             {
-                case METypes.MotherboardConsumerME:
+                case METypes.Consumer:
                     hotFixFileInfo = sourceMEHotFixPlatformPackage.Consumer.BinFile.Clone() as MEHotFixFileInfo;
                     break;
 
-                case METypes.MotherboardCorporateME:
+                case METypes.Corporate:
                     hotFixFileInfo = sourceMEHotFixPlatformPackage.Corporate.BinFile.Clone() as MEHotFixFileInfo;
                     break;
 
@@ -892,25 +892,25 @@ namespace FendeDor
         }
 
         /// <summary>
-        /// Shows a dialog only for DoNothing. Note that a firmware result of NeedToUpdate is shown
+        /// Shows a dialog only for None. Note that a firmware result of Same is shown
         /// with the not-vulnerable message; results not handled by the switch show nothing.
         /// </summary>
         private void ShowInfoMessageDialog(MEUpdateSelections sourceMEUpdateSelection, MEVersionCompareStates sourceDriverVersionCompareResult, MEVersionCompareStates sourceFirmwareVersionCompareResult)
         {
             String displayMessage = String.Empty;
 
-            if (sourceMEUpdateSelection != MEUpdateSelections.DoNothing)
+            if (sourceMEUpdateSelection != MEUpdateSelections.None)
             {
                 return;
             }
             switch (sourceFirmwareVersionCompareResult)
             {
-                case MEVersionCompareStates.NeedToUpdate:
+                case MEVersionCompareStates.Same:
                     displayMessage = Properties.Resources.InformationSystemNotVulnerable;
                     break;
 
-                case MEVersionCompareStates.IsUptoDate:
-                case MEVersionCompareStates.NeedCheckPreference:
+                case MEVersionCompareStates.MarjorVersionNewerThan:
+                case MEVersionCompareStates.MajorVersionOlderThan:
                     displayMessage = Properties.Resources.InformationNotNeedUpdate;
                     break;
             }
@@ -972,9 +972,9 @@ namespace FendeDor
         #region
 
         /// <summary>
-        /// The default is SolutionOnly, used when preferences are missing or the support list is
+        /// The default is NoNeedToUpdate, used when preferences are missing or the support list is
         /// empty. The unsupported list is checked before the support list, so a code name on both
-        /// lists counts as NotSupported.
+        /// lists counts as NotSupport.
         /// </summary>
         private void RetrieveProcessorUpdateType(out MEUpdateSupportTypes pNewMEUpdateSupportType)
         {
@@ -985,7 +985,7 @@ namespace FendeDor
             Int32 supportedCputCount = 0;
             Int32 unsupportedCpuCount = 0;
 
-            pNewMEUpdateSupportType = MEUpdateSupportTypes.SolutionOnly;
+            pNewMEUpdateSupportType = MEUpdateSupportTypes.NoNeedToUpdate;
 
             appPreferences = AppPreferences.Instance;
             if (appPreferences == null)
@@ -1010,7 +1010,7 @@ namespace FendeDor
             ProcessorInterpretor.GetManuature(out processorVendor, out processorCode);
             if ((processorVendor != ProcessorVendors.Intel) || (processorCode == 0))
             {
-                pNewMEUpdateSupportType = MEUpdateSupportTypes.NotSupported;
+                pNewMEUpdateSupportType = MEUpdateSupportTypes.NotSupport;
 
                 return;
             }
@@ -1018,25 +1018,25 @@ namespace FendeDor
             IntelCPUParser.ToCodeName(processorCode, out processorCodeName);
             if (processorCodeName == IntelCodeNames.Unknown)
             {
-                pNewMEUpdateSupportType = MEUpdateSupportTypes.SolutionOnly;
+                pNewMEUpdateSupportType = MEUpdateSupportTypes.NoNeedToUpdate;
 
                 return;
             }
 
             if (MEUpdateRule.IsProcessorUnsupported(appPreferences.ProcessorUnsupportedList, processorCodeName))
             {
-                pNewMEUpdateSupportType = MEUpdateSupportTypes.NotSupported;
+                pNewMEUpdateSupportType = MEUpdateSupportTypes.NotSupport;
 
                 return;
             }
             if (MEUpdateRule.IsProcessorSupport(appPreferences.ProcessorSupportList, processorCodeName))
             {
-                pNewMEUpdateSupportType = MEUpdateSupportTypes.Supported;
+                pNewMEUpdateSupportType = MEUpdateSupportTypes.Support;
 
                 return;
             }
 
-            pNewMEUpdateSupportType = MEUpdateSupportTypes.SolutionOnly;
+            pNewMEUpdateSupportType = MEUpdateSupportTypes.NoNeedToUpdate;
         }
         #endregion
         #region
@@ -1182,6 +1182,7 @@ namespace FendeDor
                 {
                     this.m_themeManager = new GuiSkinInfo();
                     this.m_themeManager.GuiAccentColorChanged += new GuiAccentColorChangedEventHandler(this.HandleAccentColorChanged);
+                    this.m_themeManager.GuiAppThemeChanged += new GuiAppThemeChangedEventHandler(this.HandleGuiAppThemeChanged);
                 }
                 this.m_themeManager.GetColor(out pAccentColor);
                 this.m_themeManager.GetAppTheme(out pAppTheme);
@@ -1393,7 +1394,7 @@ namespace FendeDor
         }
 
         /// <summary>
-        /// Not subscribed to in the shown code; it marshals theme changes to the UI thread in the
+        /// Subscribed beside the accent handler; it marshals theme changes to the UI thread in the
         /// same way as accent changes.
         /// </summary>
         private void HandleGuiAppThemeChanged(object sender, GuiAppThemeChangedEventArgs e)

@@ -20,9 +20,9 @@ namespace FendeDor.CustomUserControls
         /// </summary>
         public static readonly DependencyProperty VersionHeaderTitleProperty = DependencyProperty.Register("VersionHeaderTitle", typeof(string), typeof(MEVersionBox), new PropertyMetadata("CURRENT\nVERSION"));
         /// <summary>
-        /// Stays Invalid until a caller sets it.
+        /// Stays Unknown until a caller sets it.
         /// </summary>
-        public static readonly DependencyProperty METypeProperty = DependencyProperty.Register("METype", typeof(METypes), typeof(MEVersionBox), new PropertyMetadata(METypes.Invalid));
+        public static readonly DependencyProperty METypeProperty = DependencyProperty.Register("METype", typeof(METypes), typeof(MEVersionBox), new PropertyMetadata(METypes.Unknown));
         public static readonly DependencyProperty FirmwareVersionTitleProperty = DependencyProperty.Register("FirmwareVersionTitle", typeof(string), typeof(MEVersionBox), new PropertyMetadata("ME Firmware Version"));
         public static readonly DependencyProperty FirmwareVersionTextProperty = DependencyProperty.Register("FirmwareVersionText", typeof(string), typeof(MEVersionBox), new PropertyMetadata("-"));
         public static readonly DependencyProperty DriverVersionTitleProperty = DependencyProperty.Register("DriverVersionTitle", typeof(string), typeof(MEVersionBox), new PropertyMetadata("ME Driver Version"));

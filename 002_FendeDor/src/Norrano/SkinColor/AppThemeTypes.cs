@@ -1,0 +1,11 @@
+namespace Norrano.SkinColor
+{
+    /// <summary>
+    /// Base theme of the window.
+    /// </summary>
+    public enum AppThemeTypes
+    {
+        Light,
+        Dark
+    }
+}
