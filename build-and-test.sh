@@ -14,12 +14,15 @@ out=tests/bin/Release/net48
 # The stand-in port I/O library, found by Mono beside NorranoIntelME.dll.
 cc -shared -fPIC -O2 -o "$out/libYcc.so" stubs/Ycc/ycc.c
 
+# The console runner sits beside the tests, so that the program's folder (the AppDomain's base
+# directory) stays the tests' folder, and runs them without an AppDomain: xunit's AppDomain unload
+# can deadlock under Mono.
 packages=$(dotnet nuget locals global-packages --list | sed 's/^global-packages: //')
-runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
+cp "$packages/xunit.runner.console/2.9.3/tools/net48/"* "$out/"
 
 export MONO_IOMAP=all
 rc=0
-mono "$runner" "$out/FendeDor.Tests.dll" -noshadow -xml "$out/test-results.xml" || rc=$?
+mono "$out/xunit.console.exe" "$out/FendeDor.Tests.dll" -appdomains denied -xml "$out/test-results.xml" || rc=$?
 
 summary=$(grep -o '<assembly [^>]*>' "$out/test-results.xml" 2>/dev/null || true)
 passed=$(sed -n 's/.* passed="\([0-9]*\)".*/\1/p' <<<"$summary")
