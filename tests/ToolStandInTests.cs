@@ -21,7 +21,8 @@ namespace FendeDor.Tests
     public class ToolStandInTests : IDisposable
     {
         private readonly string m_statePath = Path.Combine(Path.GetTempPath(), "me-state-" + Guid.NewGuid().ToString("N"));
-        private readonly string m_imagePath = Path.Combine("FWImages", Guid.NewGuid().ToString("N") + ".bin");
+        // Relative to the program's folder and in the hotfix list's own form, as the program hands it on.
+        private readonly string m_imagePath = @"FWImages\" + Guid.NewGuid().ToString("N") + ".bin";
 
         public ToolStandInTests()
         {
@@ -106,12 +107,15 @@ namespace FendeDor.Tests
         }
 
         [Fact]
-        public void FirmwareToolReadsTheInstalledVersionAndRefusesAMissingImage()
+        public void FirmwareToolReadsTheInstalledAndTheImageVersionsAndRefusesAMissingImage()
         {
             string version;
             string errorText;
 
             Assert.True(MEFirmwareUpdateUtility.Instance.ReadFirmwareVersion(out version));
+            Assert.Equal("11.8.1.1000", version);
+            Assert.True(MEFirmwareUpdateUtility.Instance.ReadFirmwareVersion(Path.Combine(WorkingDirectory.GetCurrentDirectory(true), m_imagePath), out version, out errorText));
+            Assert.Equal("11.8.50.3425", version);
             Assert.False(MEFirmwareUpdateUtility.Instance.ReadFirmwareVersion(Path.Combine(WorkingDirectory.GetCurrentDirectory(true), "FWImages", "missing.bin"), out version, out errorText));
             Assert.StartsWith("Error 8714:", errorText);
         }

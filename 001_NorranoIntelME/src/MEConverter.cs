@@ -547,6 +547,15 @@ namespace Norrano.IntelME
             // Success is judged only from standard output; standard error is collected but not
             // checked.
             bResult = MEFirmwareConverter.IsSuccess(standardOutputText, out pErrorText);
+
+            if (bResult)
+            {
+                // The version is the value of the output's "FW Version:" line.
+                MECodeVersion firmwareCodeVersion = null;
+                MEInfoConverter.To("FW Version", standardOutputText, out firmwareCodeVersion);
+                pCurrentFirmwareVersion = firmwareCodeVersion == null ? string.Empty : firmwareCodeVersion.Value;
+            }
+
             return bResult;
         }
 
