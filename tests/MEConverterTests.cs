@@ -82,6 +82,8 @@ namespace FendeDor.Tests
         [InlineData("FW Update:  [  0 % ]", true, 0)]
         [InlineData("FW Update:  [ 5% (-)]", true, 5)]
         [InlineData("FW Update:  [ 100% (-)]", true, 100)]
+        [InlineData("FW Update:  [  5% (-)]", true, 5)]
+        [InlineData("FW Update:  [100% (-)]", true, 100)]
         [InlineData("FW Update is completed successfully.", true, 100)]
         [InlineData("Sending the update image to FW for verification:  [COMPLETE]", false, 0)]
         [InlineData("Communication Mode: MEI", false, 0)]

@@ -426,9 +426,9 @@ namespace Norrano.IntelME
             }
             else
             {
-                // For "[  30" the split on ' ' gives "[", "", "30", so the second piece is empty
-                // and TryParse fails; only single-space forms such as "[ 30" parse.
-                secondValueText = MEConverterBase.GetRightPositionTextBySeparator(' ', firstValueText);
+                // The tool pads the value to three places ("[  5", "[ 30", "[100"), so the number
+                // is the text after the '['.
+                secondValueText = MEConverterBase.GetRightPositionTextBySeparator('[', firstValueText);
                 bResult = int.TryParse(secondValueText.Trim(), out destinationProgressValue);
             }
 
