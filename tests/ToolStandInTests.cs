@@ -136,7 +136,7 @@ namespace FendeDor.Tests
         }
 
         [Fact]
-        public void FirmwareWorkerFailsOnAMissingImage()
+        public void FirmwareWorkerFailsOnAMissingImageAndOnAToolError()
         {
             UpdateFirmwareBackgroundWorker worker = new UpdateFirmwareBackgroundWorker();
             object result;
@@ -146,6 +146,11 @@ namespace FendeDor.Tests
             Assert.Equal(false, result);
             Assert.Equal("The ME Firmware file does not exist.", worker.ErrorText);
             Assert.Equal("11.8.1.1000", ReadMEInfo().Single(f => f.Name == "FW Version").Value);
+
+            // On a PC with no ME the tool prints its error, then asks for a key: the run still ends.
+            Environment.SetEnvironmentVariable("ME_STATE", null);
+            RunWorker(worker, new MEHotFixFileInfo { Version = "11.8.50.3425", Path = m_imagePath }, out result);
+            Assert.Equal("Error 1200: No Intel(R) MEI interface found", worker.ErrorText);
         }
 
         [Fact]

@@ -617,8 +617,9 @@ namespace Norrano.IntelME
             startInfo.UseShellExecute = false;
             startInfo.CreateNoWindow = true;
             startInfo.RedirectStandardError = true;
-            // Input is redirected and never written, so any prompt of the tool is left without a
-            // reply; -Y answers the confirmation.
+            // Input is redirected and closed once the tool starts, so a prompt of the tool (its
+            // "Press any key" after an error) reads the end of input instead of waiting forever;
+            // -Y answers the confirmation.
             startInfo.RedirectStandardInput = true;
             startInfo.RedirectStandardOutput = true;
 
@@ -641,6 +642,7 @@ namespace Norrano.IntelME
             // Id is read before reading starts and while the Process object is still reachable;
             // callers use it to follow the running update.
             pProcessUniqueId = runProcess.Id;
+            runProcess.StandardInput.Close();
             // Asynchronous reads must begin after Start, or the redirected pipes are never
             // drained.
             runProcess.BeginOutputReadLine();
@@ -757,7 +759,12 @@ namespace Norrano.IntelME
 
         private void UpdateFirmwareProcess_Exited(object sender, System.EventArgs e)
         {
+            System.Diagnostics.Process runProcess = (System.Diagnostics.Process)sender;
+
+            // The output still in the pipes is read to its end before the process is released.
+            runProcess.WaitForExit();
             this.OnExited(sender, e);
+            runProcess.Dispose();
         }
     }
 
