@@ -161,10 +161,16 @@ namespace FendeDor.Tests
             int maxProgress = RunWorker(new UpdateDriverBackgroundWorker(), new MEHotFixFileInfo { Path = Path.Combine("SetupME", "SetupME.exe") }, out result);
 
             Assert.Equal(100, maxProgress);
+            Assert.Equal(true, result);
             string installed = File.ReadAllText(Path.Combine(WorkingDirectory.GetCurrentDirectory(true), "SetupME", "SetupME.version")).Trim();
             Assert.Equal(installed, ReadMEInfo().Single(f => f.Name == "MEI Driver Version").Value);
 
             RunWorker(new UpdateDriverBackgroundWorker(), new MEHotFixFileInfo { Path = Path.Combine("SetupME", "missing.exe") }, out result);
+            Assert.Equal(false, result);
+
+            // A setup that runs but fails (no ME on this PC) is a failure too.
+            Environment.SetEnvironmentVariable("ME_STATE", null);
+            RunWorker(new UpdateDriverBackgroundWorker(), new MEHotFixFileInfo { Path = Path.Combine("SetupME", "SetupME.exe") }, out result);
             Assert.Equal(false, result);
         }
 

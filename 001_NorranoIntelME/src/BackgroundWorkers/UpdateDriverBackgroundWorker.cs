@@ -81,35 +81,48 @@ namespace Norrano.IntelME.BackgroundWorkers
                 try
                 {
                     // Create process
-                    Process _process = new Process();
-                    _process.StartInfo = _procStartInfo;
-                    _process.Start();
-
-                    int _processTimerCounter = 0;
-                    while (true)
+                    using (Process _process = new Process())
                     {
-                        // miliseconds
-                        if (_process.WaitForExit(1000) == true)
-                        {
-                            // 100 is reported only once the process has actually exited.
-                            _temporaryBackgroundWorker.ReportProgress(100);
+                        _process.StartInfo = _procStartInfo;
+                        _process.Start();
 
-                            int exitCode = _process.ExitCode;
-                            break;
-                        }
-                        else
+                        int _processTimerCounter = 0;
+                        while (true)
                         {
-                            // increase
-                            _processTimerCounter += 5;
-
-                            // reset flag
-                            if (_processTimerCounter > 95)
+                            // Cancelling stops the wait; the setup itself runs on to its end.
+                            if (_temporaryBackgroundWorker.CancellationPending == true)
                             {
-                                _processTimerCounter = 95;
+                                e.Cancel = true;
+                                break;
                             }
 
-                            _temporaryBackgroundWorker.ReportProgress(_processTimerCounter);
+                            // miliseconds
+                            if (_process.WaitForExit(1000) == true)
+                            {
+                                // 100 is reported only once the process has actually exited.
+                                _temporaryBackgroundWorker.ReportProgress(100);
 
+                                // The setup succeeds with 0, or with a code that asks for the
+                                // restart that follows anyway: 14 (the Intel installer's
+                                // REBOOT_REQUIRED) or 3010 (ERROR_SUCCESS_REBOOT_REQUIRED).
+                                int exitCode = _process.ExitCode;
+                                e.Result = (exitCode == 0) || (exitCode == 14) || (exitCode == 3010);
+                                break;
+                            }
+                            else
+                            {
+                                // increase
+                                _processTimerCounter += 5;
+
+                                // reset flag
+                                if (_processTimerCounter > 95)
+                                {
+                                    _processTimerCounter = 95;
+                                }
+
+                                _temporaryBackgroundWorker.ReportProgress(_processTimerCounter);
+
+                            }
                         }
                     }
                         
