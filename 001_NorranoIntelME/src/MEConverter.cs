@@ -274,28 +274,30 @@ namespace Norrano.IntelME
             pDriverVersion = string.Empty;
             pDriverPathName = string.Empty;
 
-            System.Management.ManagementObjectSearcher search =
+            using (System.Management.ManagementObjectSearcher search =
                 new System.Management.ManagementObjectSearcher(
                     "root\\CIMV2",
-                    string.Format("SELECT * FROM {0}", TXT_WMI_CLASS));
-            System.Management.ManagementObjectCollection searchCollection = search.Get();
-
-            foreach (System.Management.ManagementObject obj in searchCollection)
+                    string.Format("SELECT * FROM {0}", TXT_WMI_CLASS)))
+            using (System.Management.ManagementObjectCollection searchCollection = search.Get())
             {
-                // Assumes every driver row has Description, Name and PathName; a null property
-                // throws here.
-                description = obj[TXT_PROPERTY_DESCRIPTION].ToString().Trim();
-
-                // Only the first driver whose description matches exactly, ignoring case, is used.
-                if (!string.IsNullOrEmpty(description) &&
-                    !string.IsNullOrWhiteSpace(description) &&
-                    string.Compare(description, TXT_VALUE_DESCRIPTION, true, System.Globalization.CultureInfo.InvariantCulture) == 0
-                    )
+                foreach (System.Management.ManagementObject obj in searchCollection)
+                using (obj)
                 {
-                    pDriverDescription = description;
-                    pDriverName = obj[TXT_PROPERTY_NAME].ToString().Trim();
-                    pDriverPathName = obj[TXT_PROPERTY_PATH_NAME].ToString().Trim();
-                    break;
+                    // Assumes every driver row has Description, Name and PathName; a null property
+                    // throws here.
+                    description = obj[TXT_PROPERTY_DESCRIPTION].ToString().Trim();
+
+                    // Only the first driver whose description matches exactly, ignoring case, is used.
+                    if (!string.IsNullOrEmpty(description) &&
+                        !string.IsNullOrWhiteSpace(description) &&
+                        string.Compare(description, TXT_VALUE_DESCRIPTION, true, System.Globalization.CultureInfo.InvariantCulture) == 0
+                        )
+                    {
+                        pDriverDescription = description;
+                        pDriverName = obj[TXT_PROPERTY_NAME].ToString().Trim();
+                        pDriverPathName = obj[TXT_PROPERTY_PATH_NAME].ToString().Trim();
+                        break;
+                    }
                 }
             }
 
@@ -1001,19 +1003,19 @@ namespace Norrano.IntelME
         {
             int result = 0;
 
-            // An empty text on either side returns 1 rather than throwing, so a missing version
-            // always sorts as newer than the other.
+            // An empty text sorts as newer than any version, in either argument order, rather
+            // than throwing; two empty texts are equal.
             if (string.IsNullOrEmpty(versionTextA) ||
                 string.IsNullOrWhiteSpace(versionTextA))
             {
-                result = 1;
+                result = (string.IsNullOrEmpty(versionTextB) || string.IsNullOrWhiteSpace(versionTextB)) ? 0 : 1;
                 return result;
             }
 
             if (string.IsNullOrEmpty(versionTextB) ||
                 string.IsNullOrWhiteSpace(versionTextB))
             {
-                result = 1;
+                result = -1;
                 return result;
             }
 
