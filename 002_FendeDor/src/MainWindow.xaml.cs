@@ -722,13 +722,23 @@ namespace FendeDor
         }
 
         /// <summary>
-        /// After the driver install, the tool registers itself with --AutoRun under the
-        /// "IntelFWUpdate" key and reboots. This happens whatever the outcome, because the
-        /// completion arguments are not checked.
+        /// After a successful driver install, the tool registers itself with --AutoRun under the
+        /// "IntelFWUpdate" key and reboots. A setup that throws, is cancelled or does not succeed
+        /// shows the failure instead, and Apply and Cancel are re-enabled so the user can retry
+        /// or exit.
         /// </summary>
         private void UpdateDriverBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             string appPath = String.Empty;
+
+            // Result is read last: it throws when the worker failed or was cancelled.
+            if ((e.Error != null) || e.Cancelled || ((e.Result is Boolean) == false) || ((Boolean)e.Result == false))
+            {
+                this.EnableApplyButton(true);
+                this.DisplayStatus(Properties.Resources.ErrorDRVUpdateFailure);
+
+                return;
+            }
 
             // The path must match the executable name, or the resume after restart will not find
             // the program.

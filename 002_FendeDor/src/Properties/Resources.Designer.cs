@@ -47,6 +47,12 @@ namespace FendeDor.Properties {
             }
         }
         
+        public static string ErrorDRVUpdateFailure {
+            get {
+                return ResourceManager.GetString("ErrorDRVUpdateFailure", resourceCulture);
+            }
+        }
+        
         public static string ErrorFWUpdateFileFailure {
             get {
                 return ResourceManager.GetString("ErrorFWUpdateFileFailure", resourceCulture);
