@@ -803,7 +803,8 @@ namespace FendeDor
 
         /// <summary>
         /// Apply and Cancel are re-enabled first, so a failed update lets the user retry or exit.
-        /// Any non-blank ErrorText counts as failure: the text is shown and no reboot follows.
+        /// Any non-blank ErrorText counts as failure, and so does a worker that threw or gave no
+        /// true result: the text is shown and no reboot follows.
         /// </summary>
         private void UpdateFirmwareBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
@@ -822,6 +823,14 @@ namespace FendeDor
             if (String.IsNullOrEmpty(updateBackgroundWorker.ErrorText) || String.IsNullOrWhiteSpace(updateBackgroundWorker.ErrorText))
             {
                 statusText = Properties.Resources.StatusFWUpdateComplete;
+
+                // Result is read last: it throws when the worker failed or was cancelled.
+                if ((e.Error != null) || e.Cancelled || (Object.Equals(e.Result, true) == false))
+                {
+                    statusText = Properties.Resources.ErrorFWUpdateFileFailure;
+
+                    bFwUpdFail = true;
+                }
             }
             else
             {
