@@ -732,7 +732,7 @@ namespace FendeDor
             string appPath = String.Empty;
 
             // Result is read last: it throws when the worker failed or was cancelled.
-            if ((e.Error != null) || e.Cancelled || ((e.Result is Boolean) == false) || ((Boolean)e.Result == false))
+            if ((e.Error != null) || e.Cancelled || (Object.Equals(e.Result, true) == false))
             {
                 this.EnableApplyButton(true);
                 this.DisplayStatus(Properties.Resources.ErrorDRVUpdateFailure);
