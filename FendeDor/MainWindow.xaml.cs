@@ -979,7 +979,7 @@ namespace FendeDor
 
             pCurrentProcessorCodeName = IntelCodeNames.Unknown;
 
-            ProcessorInterpretor.GetManuature(out processorVendor, out processorCode);
+            ProcessorInterpretor.GetManufacturer(out processorVendor, out processorCode);
             if ((processorVendor != ProcessorVendors.Intel) || (processorCode == 0))
             {
                 return;
@@ -1026,7 +1026,7 @@ namespace FendeDor
             }
 
 
-            ProcessorInterpretor.GetManuature(out processorVendor, out processorCode);
+            ProcessorInterpretor.GetManufacturer(out processorVendor, out processorCode);
             if ((processorVendor != ProcessorVendors.Intel) || (processorCode == 0))
             {
                 pNewMEUpdateSupportType = MEUpdateSupportTypes.NotSupport;

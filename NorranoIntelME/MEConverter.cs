@@ -182,7 +182,7 @@ namespace Norrano.IntelME
         private const string TXT_PROPERTY_PATH_NAME = "PathName";
         private const string TXT_PROPERTY_SERVICE_TYPE = "ServiceType";
         private const string TXT_VALUE_DESCRIPTION = "Intel(R) Management Engine Interface";
-        private const string TXT_VALUE_NAME_VALUE = "MEI";
+        private const string TXT_VALUE_NAME_X86 = "MEI";
         private const string TXT_VALUE_NAME_X64 = "MEIx64";
         private const string TXT_VALUE_SERVICE_TYPE = "Kernel Driver";
 
@@ -336,7 +336,7 @@ namespace Norrano.IntelME
             }
             else
             {
-                validName = TXT_VALUE_NAME_VALUE;
+                validName = TXT_VALUE_NAME_X86;
             }
 
             bResult = string.Compare(sourceDriverName, validName, true, System.Globalization.CultureInfo.InvariantCulture) == 0;
@@ -561,9 +561,9 @@ namespace Norrano.IntelME
             return bResult;
         }
 
-        public bool UpdateFirmware(string sourceFirmwareFilePath, bool bAllowSaveVersionFirmwareUpdate, bool bForceReset, out int pProcessUniqueId)
+        public bool UpdateFirmware(string sourceFirmwareFilePath, bool bAllowSameVersionFirmwareUpdate, bool bForceReset, out int pProcessUniqueId)
         {
-            return UpdateFirmware(sourceFirmwareFilePath, bAllowSaveVersionFirmwareUpdate, bForceReset, string.Empty, out pProcessUniqueId);
+            return UpdateFirmware(sourceFirmwareFilePath, bAllowSameVersionFirmwareUpdate, bForceReset, string.Empty, out pProcessUniqueId);
         }
 
         public bool UpdateFirmware(

@@ -41,7 +41,7 @@ namespace Norrano.IntelME.BackgroundWorkers
             string _targetFilePath = string.Empty;
 
             MEFirmwareUpdateUtility _meFirmwareUpdateManagementAccess = null;
-            int _firmwareUpdateProgressIdentifier = 0;
+            int _firmwareUpdateProcessIdentifier = 0;
 
             this.UpdateCompleted = false;
             this.ErrorStatus = false;
@@ -97,7 +97,7 @@ namespace Norrano.IntelME.BackgroundWorkers
             _meFirmwareUpdateManagementAccess.ErrorDataReceived += new DataReceivedEventHandler(FwUpdMgr_ErrorDataReceived);
             _meFirmwareUpdateManagementAccess.OutputDataReceived += new DataReceivedEventHandler(FwUpdMgr_OutputDataReceived);
 
-            if (_meFirmwareUpdateManagementAccess.UpdateFirmware(_targetFilePath, true, true, out _firmwareUpdateProgressIdentifier) == false)
+            if (_meFirmwareUpdateManagementAccess.UpdateFirmware(_targetFilePath, true, true, out _firmwareUpdateProcessIdentifier) == false)
             {
                 e.Result = false;
 
@@ -123,7 +123,7 @@ namespace Norrano.IntelME.BackgroundWorkers
             }
 
             // wait process id exit
-            WaitProcessForEnd(_firmwareUpdateProgressIdentifier);
+            WaitProcessForEnd(_firmwareUpdateProcessIdentifier);
             
         }
 
@@ -229,10 +229,10 @@ namespace Norrano.IntelME.BackgroundWorkers
             {
                 if (targetProcessId > 0)
                 {
-                    Process _procYcc = Process.GetProcessById(targetProcessId);
+                    Process _targetProcess = Process.GetProcessById(targetProcessId);
 
                     Console.WriteLine(string.Format("PID#{0} is exist", targetProcessId));
-                    _procYcc.WaitForExit();
+                    _targetProcess.WaitForExit();
                 }
             }
             catch

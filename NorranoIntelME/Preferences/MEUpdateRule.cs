@@ -104,15 +104,15 @@ namespace Norrano.IntelME.Preferences
                 // returns whatever the last address selects.
                 NativeYccMethods.gb_outpd(0xCF8, _IoAccess);
 
-                UInt32 _devicelVendorID = NativeYccMethods.gb_inpd(0xCFC);
+                UInt32 _deviceVendorID = NativeYccMethods.gb_inpd(0xCFC);
 
                 // A zero read is treated as "no device" and leaves the output at 0.
-                if (_devicelVendorID == 0)
+                if (_deviceVendorID == 0)
                 {
                     return ;
                 }
 
-                pDeviceVendorID = _devicelVendorID;
+                pDeviceVendorID = _deviceVendorID;
             }
             catch
             {

@@ -16,7 +16,7 @@ namespace Norrano.Processor
         /// The processor code is the CPUID leaf 1 signature: the last 8 hex digits of ProcessorId.
         /// Any failure leaves Unknown and 0.
         /// </summary>
-        public static void GetManuature(out ProcessorVendors pProcessorVendor, out UInt32 pProcessorCode)
+        public static void GetManufacturer(out ProcessorVendors pProcessorVendor, out UInt32 pProcessorCode)
         {
             pProcessorVendor = ProcessorVendors.Unknown;
             pProcessorCode = 0;
