@@ -200,10 +200,9 @@ namespace FendeDor
                                 return;
                             }
 
-                            // The overload with ref and out parameters reads the installed
-                            // versions and works out the ME type; its error text is shown when the
-                            // type stays Unknown.
-                            this.RetrieveHotFixPackage(ref this.m_meCodeVersions, out currentMEType, out displayText);
+                            // Reads the installed versions and works out the ME type; its error
+                            // text is shown when the type stays Unknown.
+                            this.RetrieveCurrentMEInfo(ref this.m_meCodeVersions, out currentMEType, out displayText);
                             if (currentMEType == METypes.Unknown)
                             {
                                 msgType = ShowMessageTypes.Error;
@@ -212,9 +211,8 @@ namespace FendeDor
                             }
 
                             this.ShowCurrentMEInfo(this.m_meCodeVersions, currentMEType);
-                            // The overload that returns a Boolean picks the hotfix package for
-                            // this processor and ME type; false stops the flow with an error
-                            // dialog.
+                            // Picks the hotfix package for this processor and ME type; false
+                            // stops the flow with an error dialog.
                             if (!this.RetrieveHotFixPackage(currentProcessorCodeName, currentMEType, ref this.m_meHotFixPlatformPackage, out displayText))
                             {
                                 msgType = ShowMessageTypes.Error;
@@ -432,7 +430,7 @@ namespace FendeDor
         /// otherwise the type comes from that entry. Unknown is returned only when the
         /// inspection tool is missing or no versions are read.
         /// </summary>
-        private void RetrieveHotFixPackage(ref List<MECodeVersion> pCurrentMECodeVersions, out METypes pCurrentMEType, out String pErrorText)
+        private void RetrieveCurrentMEInfo(ref List<MECodeVersion> pCurrentMECodeVersions, out METypes pCurrentMEType, out String pErrorText)
         {
             MEInfoInspection meInfoInspection = null;
             Int32 itemIndex = 0;
@@ -661,7 +659,7 @@ namespace FendeDor
                     break;
 
                 case MEUpdateSelections.Firmware:
-                    this.StartUpdateFiormwareBackgroundWorker(this.currentMEVersionBox.METype, this.m_meHotFixPlatformPackage);
+                    this.StartUpdateFirmwareBackgroundWorker(this.currentMEVersionBox.METype, this.m_meHotFixPlatformPackage);
                     break;
             }
             
@@ -754,7 +752,7 @@ namespace FendeDor
         #endregion
         #region
 
-        private void StartUpdateFiormwareBackgroundWorker(METypes currentMEType, MEHotFixPlatformPackage sourceMEHotFixPlatformPackage)
+        private void StartUpdateFirmwareBackgroundWorker(METypes currentMEType, MEHotFixPlatformPackage sourceMEHotFixPlatformPackage)
         {
             MEHotFixFileInfo hotFixFileInfo = null;
 
@@ -1001,7 +999,7 @@ namespace FendeDor
             ProcessorVendors processorVendor = ProcessorVendors.Unknown;
             UInt32 processorCode = 0;
             IntelCodeNames processorCodeName = IntelCodeNames.Unknown;
-            Int32 supportedCputCount = 0;
+            Int32 supportedCpuCount = 0;
             Int32 unsupportedCpuCount = 0;
 
             pNewMEUpdateSupportType = MEUpdateSupportTypes.NoNeedToUpdate;
@@ -1012,15 +1010,15 @@ namespace FendeDor
                 return;
             }
 
-            supportedCputCount = appPreferences.ProcessorSupportList.Count;
-            if (supportedCputCount == 0)
+            supportedCpuCount = appPreferences.ProcessorSupportList.Count;
+            if (supportedCpuCount == 0)
             {
                 return;
             }
 
             unsupportedCpuCount = appPreferences.ProcessorUnsupportedList.Count;
             // Only reached when the support list is non-empty, so this condition is never true.
-            if ((supportedCputCount == 0) && (unsupportedCpuCount == 0))
+            if ((supportedCpuCount == 0) && (unsupportedCpuCount == 0))
             {
                 return;
             }
@@ -1066,7 +1064,7 @@ namespace FendeDor
         /// </summary>
         private void GenerateAppInfoXmlFile()
         {
-            AppInformation appInformaion = null;
+            AppInformation appInformation = null;
             String baseDirectory = String.Empty;
 
             AppInformationFile appInformationFile = new AppInformationFile();
@@ -1074,18 +1072,18 @@ namespace FendeDor
             baseDirectory = WorkingDirectory.GetCurrentDirectory(true);
             appInformationFile.FilePath = Path.Combine(baseDirectory, "AppInfoTest.xml");
 
-            appInformaion = new AppInformation();
-            appInformaion.Header = "Norrano Intel ME Critical FW Update";
-            appInformaion.Version = "B17.1218.1";
+            appInformation = new AppInformation();
+            appInformation.Header = "Norrano Intel ME Critical FW Update";
+            appInformation.Version = "B17.1218.1";
 
-            appInformaion.ProcessorSupportList.Add(IntelCodeNames.KabyLm);
-            appInformaion.ProcessorSupportList.Add(IntelCodeNames.CofffeeLakeU);
-            appInformaion.ProcessorSupportList.Add(IntelCodeNames.CofffeeLakeH);
+            appInformation.ProcessorSupportList.Add(IntelCodeNames.KabyLm);
+            appInformation.ProcessorSupportList.Add(IntelCodeNames.CofffeeLakeU);
+            appInformation.ProcessorSupportList.Add(IntelCodeNames.CofffeeLakeH);
 
-            appInformaion.ProcessorUnsupportedList.Add(IntelCodeNames.SkyLakeX);
-            appInformaion.ProcessorUnsupportedList.Add(IntelCodeNames.KabyLakeX);
+            appInformation.ProcessorUnsupportedList.Add(IntelCodeNames.SkyLakeX);
+            appInformation.ProcessorUnsupportedList.Add(IntelCodeNames.KabyLakeX);
 
-            appInformationFile.Write(appInformaion);
+            appInformationFile.Write(appInformation);
         }
 
         private void GenerateMeHotFixXmlFile()
@@ -1370,9 +1368,9 @@ namespace FendeDor
                 this.AppTheme = newAppTheme;
 
                 var appStyle = ThemeManager.DetectAppStyle(Application.Current);
-                var newAppTheme2 = ThemeManager.GetAppTheme(appThemeString);
+                var metroAppTheme = ThemeManager.GetAppTheme(appThemeString);
                 // Keeps the current accent (Item2) and changes only the base theme.
-                ThemeManager.ChangeAppStyle(Application.Current, appStyle.Item2, newAppTheme2);
+                ThemeManager.ChangeAppStyle(Application.Current, appStyle.Item2, metroAppTheme);
             }
             catch (Exception ex)
             {
