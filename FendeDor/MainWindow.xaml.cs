@@ -1,5 +1,4 @@
 using System;
-using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
@@ -7,7 +6,6 @@ using System.Globalization;
 using System.IO;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Markup;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
@@ -34,7 +32,7 @@ using CommandLine;
 
 namespace FendeDor
 {
-    public partial class MainWindow : MetroWindow, IComponentConnector
+    public partial class MainWindow : MetroWindow
     {
         /// <summary>
         /// Defaults to NorranoMotherboard; InitGuiResource overwrites it with the value read from
@@ -304,7 +302,7 @@ namespace FendeDor
             {
                 return;
             }
-            MEUpdateOptions meUpdateOptions = ((Parsed<MEUpdateOptions>)parserResult).Value;
+            MEUpdateOptions meUpdateOptions = parserResult.Value;
 
             // Driver is skipped under AutoRun. Every other selection is raised to
             // Firmware, so after the reboot the firmware step runs even if the

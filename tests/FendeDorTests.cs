@@ -27,7 +27,7 @@ namespace FendeDor.Tests
         {
             ParserResult<MEUpdateOptions> parserResult = Parser.Default.ParseArguments<MEUpdateOptions>(commandLine);
             Assert.Equal(ParserResultType.Parsed, parserResult.Tag);
-            return ((Parsed<MEUpdateOptions>)parserResult).Value.AutoRun;
+            return parserResult.Value.AutoRun;
         }
 
         [Fact]
