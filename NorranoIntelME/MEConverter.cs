@@ -540,8 +540,8 @@ namespace Norrano.IntelME
             else
             {
                 // Without a firmware file only "-FWVER " is passed, so the version of the
-                // installed firmware is read; the path argument is ignored by the format.
-                optionText = string.Format("{0} ", TXT_CMD_OPT_FIRMWARE_VERSION, targetMeFirmwareFilePath);
+                // installed firmware is read.
+                optionText = string.Format("{0} ", TXT_CMD_OPT_FIRMWARE_VERSION);
             }
 
             appProcessRedirection.Start(true, optionText, out standardOutputText, out standardErrorText);
@@ -578,8 +578,6 @@ namespace Norrano.IntelME
             System.Diagnostics.Process runProcess = null;
 
             string optionText = string.Empty;
-            string standardOutputText = string.Empty;
-            string standardErrorText = string.Empty;
             pProcessUniqueId = 0;
 
             if (!IsSupported)
