@@ -61,7 +61,7 @@ namespace Norrano.IntelME.BackgroundWorkers
                 return;
             }
 
-            // 3. process file 
+            // process file 
             {
                 FileInfo _fileInfo = new FileInfo(_targetFilePath);
                 // "-s" is passed to request a silent install. The working directory is the setup
